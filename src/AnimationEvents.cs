@@ -45,13 +45,18 @@ public class AnimationEvents : MonoBehaviour {
 			
 			// Web is shown between 24% and 64% of the sling clip and hidden after that.
 			float normTime = animation["sling"].normalizedTime;
+			// webIsOn makes each sling show the web once and hide it once, one decal per shot.
 			if(normTime > slingValueEnd){
-					Debug.Log("Will you hide silly you ?");
-					HideWeb();
+					if(webIsOn){
+							Debug.Log("Will you hide silly you ?");
+							webIsOn = false;
+							StartCoroutine(HideWeb());
+					}
 					return ;
 			}
 			if(!webIsOn && normTime > slingValueBegin){
 					Debug.Log("Will you appear sily you ?");
+					webIsOn = true;
 					ShowWeb();
 					return ;
 			}

@@ -43,8 +43,7 @@ public class Runner
         UISprite sprite = UIToolkit.Visible().Where(s => s.imageName == name).OrderBy(s => s.zIndex).LastOrDefault();
         if (sprite != null)
         {
-            Rect r = sprite.screenRect;
-            Tap(new Vector3(r.x + r.width / 2, r.y + r.height / 2, 0));
+            Tap(Reachable(sprite));
             return true;
         }
         Camera cam = Camera.main;
@@ -54,6 +53,20 @@ public class Runner
         Vector3 at = box != null ? target.transform.position + target.transform.rotation * box.center : target.transform.position;
         Tap(cam.WorldToScreenPoint(at));
         return true;
+    }
+
+    /// <summary>The sprite's centre, or where another button covers that, the point of the sprite
+    /// nearest its centre where the hit test finds the sprite itself.</summary>
+    static Vector3 Reachable(UISprite sprite)
+    {
+        Rect r = sprite.screenRect;
+        Vector3 centre = new Vector3(r.x + r.width / 2, r.y + r.height / 2, 0);
+        if (!(sprite is UIButton)) return centre;
+        const int n = 16;
+        return Enumerable.Range(0, (n + 1) * (n + 1))
+            .Select(i => new Vector3(r.x + r.width * (i % (n + 1)) / n, r.y + r.height * (i / (n + 1)) / n, 0))
+            .Where(q => UIToolkit.ButtonAt(q) == sprite)
+            .OrderBy(q => Vector3.Distance(q, centre)).DefaultIfEmpty(centre).First();
     }
 
     static GameObject[] AllActive() => Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).ToArray();

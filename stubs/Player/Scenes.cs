@@ -15,6 +15,8 @@ public static partial class Scenes
         Add("Initialization", Initialization);
         Add("Menu", Menu);
         Add("WhatsNext", WhatsNext);
+        Add("Practice", Practice);
+        Add("Game", Game);
     }
 
     static void Add(string name, Action build) => Engine.Scenes.Add(new System.Collections.Generic.KeyValuePair<string, Action>(name, build));

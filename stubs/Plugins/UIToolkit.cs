@@ -44,6 +44,11 @@ public class UIToolkit : MonoBehaviour
     internal static IEnumerable<UISprite> Alive() => sprites.Where(s => s.manager).ToArray();
     public static IEnumerable<UISprite> Visible() => Alive().Where(s => !s.hidden);
 
+    /// <summary>The front-most visible, enabled button under the point: the lowest zIndex, then
+    /// the newest.</summary>
+    public static UIButton ButtonAt(Vector3 p) => Visible().OfType<UIButton>().Where(b => !b.disabled && b.Hit(p))
+        .OrderBy(b => b.zIndex).ThenByDescending(b => sprites.IndexOf(b)).FirstOrDefault();
+
     void Update()
     {
         if (handledFrame == Time.frameCount) return;
@@ -53,8 +58,7 @@ public class UIToolkit : MonoBehaviour
         Vector3 p = Input.mousePosition;
         if (Input.GetButtonDown("Fire1"))
         {
-            pressed = Visible().OfType<UIButton>().Where(b => !b.disabled && b.Hit(p))
-                .OrderBy(b => b.zIndex).ThenByDescending(b => sprites.IndexOf(b)).FirstOrDefault();
+            pressed = ButtonAt(p);
             pressed?.TouchDown();
         }
         if (Input.GetButtonUp("Fire1") && pressed != null)
