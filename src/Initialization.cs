@@ -97,7 +97,7 @@ public class Initialization : MonoBehaviour
                 Debug.Log("clicked download this time");
                 yield return StartCoroutine(Initialize());
             }
-            if (scene == "Game" || scene == "Unlock")
+            if (scene == "Game" || scene == "Practice" || scene == "Unlock")
             {
                 SceneLoader.useLandscapeSplash = true;
             }

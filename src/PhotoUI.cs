@@ -218,9 +218,8 @@ public class PhotoUI : MonoBehaviour
         
         ShowSlideUpMenu(true);
         
-        // popUpLayouts has three entries but only indices 0 and 1 are set up, so Length - 1 points
-        // at the last layout, which holds no sprites; showing it hides every popup and sets
-        // globalIndex to that last index.
+        // The intro is the last layout; showing it hides every other popup and sets globalIndex
+        // to its index.
         ShowPopUp(popUpLayouts.Length - 1);
     }
     
@@ -272,8 +271,8 @@ public class PhotoUI : MonoBehaviour
 
     void SetUpPopUps()
     {
-        // Has to match UIToggle Buttons list in terms of index
-        popUpLayouts = new UIAbsoluteLayout[3];
+        // Has to match UIToggle Buttons list in terms of index, with the intro last
+        popUpLayouts = new UIAbsoluteLayout[2];
 
         for (int lytIdx = 0; lytIdx < popUpLayouts.Length; lytIdx++)
         {

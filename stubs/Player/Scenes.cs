@@ -17,6 +17,9 @@ public static partial class Scenes
         Add("WhatsNext", WhatsNext);
         Add("Practice", Practice);
         Add("Game", Game);
+        Add("Unlock", Unlock);
+        Add("MeetSpidey_Base", MeetSpideyBase);
+        Add("MeetSpidey_Flyer", MeetSpideyFlyer);
     }
 
     static void Add(string name, Action build) => Engine.Scenes.Add(new System.Collections.Generic.KeyValuePair<string, Action>(name, build));

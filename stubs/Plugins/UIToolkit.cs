@@ -214,11 +214,17 @@ public class UIToggleButton : UIButton
     public static UIToggleButton create(UIToolkit manager, string filename, string selectedFilename, string highlightedFilename, int xPos, int yPos) =>
         new UIToggleButton(manager, filename, selectedFilename, highlightedFilename, xPos, yPos);
 
-    /// <summary>Setting it raises onToggle, as a tap does.</summary>
+    /// <summary>Setting it to a new value raises onToggle, as a tap does.</summary>
     public bool selected
     {
         get { return isSelected; }
-        set { isSelected = value; imageName = value ? selectedImage : normalImage; onToggle?.Invoke(this, value); }
+        set
+        {
+            if (isSelected == value) return;
+            isSelected = value;
+            imageName = value ? selectedImage : normalImage;
+            onToggle?.Invoke(this, value);
+        }
     }
     internal override void TouchUpInside() { base.TouchUpInside(); selected = !selected; }
 }

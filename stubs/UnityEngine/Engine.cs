@@ -33,7 +33,7 @@ namespace UnityEngine
 
         public static void Reset(int seed = 1)
         {
-            foreach (GameObject g in objects) { g.destroyed = true; foreach (Component c in g.components) c.destroyed = true; }
+            foreach (GameObject g in SceneObjects()) if (g.transform.parent == null) DestroyNow(g);
             objects.Clear(); coroutines.Clear(); pendingDestroy.Clear(); LoadedScenes.Clear(); Log.Clear();
             pendingLevel = null; building = buildingAssets = false;
             Time.Reset(); Input.Clear(); Random.Reset(seed); PlayerPrefs.Load(); GUI.drawn.Clear(); Physics.Reset();
