@@ -107,18 +107,19 @@ public class UnlockUI : MonoBehaviour {
 				
 				if (selected)
 				{	
-					// The toggle's position in unlockList is the popup index, so the Add order
-					// here must match the layout order in SetUpPopUps (0 grocery, 1 mobile, 2
-					// toys, 3 apparel).
-					ShowPopUp(unlockList.IndexOf(sender));
-					savedIndex = unlockList.IndexOf(sender);
-					
-					// This keeps at most one part toggle selected at a time.
+					// This keeps at most one part toggle selected at a time. It runs first, as a
+					// deselected toggle's onToggle closes every popup.
 					foreach(UIToggleButton b in unlockList)
 					{
 						if (b!=sender)
 							b.selected = false;
 					}
+					
+					// The toggle's position in unlockList is the popup index, so the Add order
+					// here must match the layout order in SetUpPopUps (0 grocery, 1 mobile, 2
+					// toys, 3 apparel).
+					ShowPopUp(unlockList.IndexOf(sender));
+					savedIndex = unlockList.IndexOf(sender);
 				}
 				else
 				{	
