@@ -17,10 +17,7 @@ public class MeetSpideySceneController : MonoBehaviour
     {
         PhotoUI photoUI = FindObjectOfType(typeof(PhotoUI)) as PhotoUI;
         if (photoUI)
-        {
             photoUI.sceneController = this;
-            photoUI.sceneParent = gameObject;
-        }
     }
 
     void Update()
