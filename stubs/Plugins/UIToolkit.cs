@@ -112,7 +112,6 @@ public class UIObject
     }
 
     public void positionFromTopLeft(float percentFromTop, float percentFromLeft) => Place(percentFromTop, percentFromLeft, UIyAnchor.Top, UIxAnchor.Left);
-    public void positionFromTopLeft() => positionFromTopLeft(0, 0);
     public void positionFromTopLeft(float percentFromTop) => positionFromTopLeft(percentFromTop, 0);
     public void positionFromTopRight(float percentFromTop, float percentFromRight) => Place(percentFromTop, percentFromRight, UIyAnchor.Top, UIxAnchor.Right);
     public void positionFromTop(float percentFromTop) => positionFromTop(percentFromTop, 0);

@@ -52,7 +52,7 @@ namespace UnityEngine
 
     public static class Input
     {
-        static bool down, up, held;
+        static bool down, up;
         static KeyCode key;
         public static Vector3 mousePosition;
         internal static void Clear() { down = up = false; key = KeyCode.None; }
@@ -60,12 +60,11 @@ namespace UnityEngine
         public static void Touch(Vector3 position, bool press)
         {
             mousePosition = position;
-            if (press) { down = true; held = true; } else { up = true; held = false; }
+            if (press) down = true; else up = true;
         }
         public static void Key(KeyCode k) { key = k; }
         public static bool GetButtonDown(string button) => button == "Fire1" && down;
         public static bool GetButtonUp(string button) => button == "Fire1" && up;
-        public static bool GetButton(string button) => button == "Fire1" && held;
         public static bool GetKeyDown(KeyCode k) => key == k;
     }
 
