@@ -6,7 +6,6 @@ public class MenuTests
 {
     static Vector3 OnScreen(string name) => Camera.main.WorldToScreenPoint(GameObject.Find(name).transform.position);
     static Menu TheMenu() => Play.Find<Menu>("Menu");
-    static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance).GetValue(o);
 
     [Fact]
     public void ThreeDButtonsActOnlyOnAReleaseOverThePressedButton()

@@ -51,10 +51,16 @@ namespace UnityEngine
         public bool Play() => clip != null && Play(clip.name);
         public bool Play(string name)
         {
+            queued.Clear();
+            return Start(name);
+        }
+
+        /// <summary>Plays the state alone, keeping the queue.</summary>
+        bool Start(string name)
+        {
             AnimationState s = this[name];
             if (s == null) { Debug.Log("The animation state " + name + " could not be played because it couldn't be found!"); return false; }
             foreach (AnimationState o in states.Values) if (o != s) { o.playing = false; o.time = 0; }
-            queued.Clear();
             s.playing = true;
             return true;
         }
@@ -102,9 +108,7 @@ namespace UnityEngine
                     {
                         string next = queued[0];
                         queued.RemoveAt(0);
-                        List<string> rest = queued.ToList();
-                        Play(next);
-                        queued.AddRange(rest);
+                        Start(next);
                     }
                 }
             }

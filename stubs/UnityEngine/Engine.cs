@@ -269,8 +269,6 @@ namespace UnityEngine
             GameObject dst = new GameObject(src.name) { tag = src.tag, layer = src.layer, activeSelf = src.activeSelf };
             buildingAssets = assets;
             map[src] = dst; map[src.transform] = dst.transform;
-            dst.transform.localPosition = src.transform.localPosition;
-            dst.transform.localRotation = src.transform.localRotation;
             if (parent != null) dst.transform.parent = parent;
             dst.transform.localPosition = src.transform.localPosition;
             dst.transform.localRotation = src.transform.localRotation;
