@@ -66,6 +66,7 @@ public class SceneLoader : MonoBehaviour
             if (www.error != null)
             {
                 Debug.LogError("Could not fetch " + scene + ": " + www.error);
+                drawLoading = false;
                 yield break;
             }
             AssetBundle bundle = www.assetBundle;

@@ -67,6 +67,7 @@ public class DownloadTests
         Assert.Equal(0, Downloads(p));
         Assert.True(p.Logged("[error] Could not fetch Practice: Cannot connect"));
         Assert.Equal(new[] { "Menu" }, Engine.LoadedScenes);
+        Assert.DoesNotContain(GUI.drawn, d => d.Contains("splash"));
     }
 
     [Fact]
@@ -79,5 +80,6 @@ public class DownloadTests
         p.Run("alert As I Go", "wait 0.5");
         Assert.True(p.Logged("[error] Could not fetch Practice: 404 Not Found"));
         Assert.Equal(new[] { "Menu" }, Engine.LoadedScenes);
+        Assert.DoesNotContain(GUI.drawn, d => d.Contains("splash"));
     }
 }
