@@ -236,19 +236,21 @@ namespace UnityEngine
         {
             WWW w = new WWW { url = url, readyFrame = Time.frameCount + 1 };
             string cached = Path.Combine(Application.persistentDataPath, "cache", version.ToString(), Path.GetFileName(url));
-            if (File.Exists(cached)) { w.assetBundle = new AssetBundle { name = Path.GetFileName(url), path = cached }; return w; }
             string source = url.StartsWith("file://") ? url.Substring(7) : url;
-            if (Application.internetReachability == NetworkReachability.NotReachable)
-                w.error = "Cannot connect to destination host " + url;
-            else if (!url.StartsWith("file://") || !File.Exists(source))
-                w.error = "404 Not Found " + url;
-            else
+            if (!File.Exists(cached))
             {
-                Engine.Print("[www] download " + url);
-                Directory.CreateDirectory(Path.GetDirectoryName(cached));
-                File.Copy(source, cached, true);
-                w.assetBundle = new AssetBundle { name = Path.GetFileName(url), path = cached };
+                if (Application.internetReachability == NetworkReachability.NotReachable)
+                    w.error = "Cannot connect to destination host " + url;
+                else if (!url.StartsWith("file://") || !File.Exists(source))
+                    w.error = "404 Not Found " + url;
+                else
+                {
+                    Engine.Print("[www] download " + url);
+                    Directory.CreateDirectory(Path.GetDirectoryName(cached));
+                    File.Copy(source, cached, true);
+                }
             }
+            if (w.error == null) w.assetBundle = new AssetBundle { name = Path.GetFileName(url), path = cached };
             return w;
         }
     }

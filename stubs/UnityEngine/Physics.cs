@@ -53,8 +53,7 @@ namespace UnityEngine
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
         internal static void Reset() { touching.Clear(); }
 
-        static Collider[] Active() => Engine.SceneObjects().Where(g => g.activeInHierarchy)
-            .SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled).ToArray();
+        static Collider[] Active() => Object.FindObjectsOfType<Collider>().Where(c => c.enabled).ToArray();
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Raycast(ray, out hitInfo, float.PositiveInfinity, -1);
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) => Raycast(ray, out hitInfo, distance, -1);
@@ -98,7 +97,7 @@ namespace UnityEngine
         /// that starts to overlap where one is a trigger.</summary>
         internal static void Step()
         {
-            foreach (Rigidbody rb in Engine.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Rigidbody>()).ToArray())
+            foreach (Rigidbody rb in Object.FindObjectsOfType<Rigidbody>())
                 rb.transform.position += rb.velocity * Time.deltaTime;
             Collider[] all = Active();
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
