@@ -255,6 +255,7 @@ public class GameUI : MonoBehaviour {
     public void OnHeal()
     {
         theScore += 30;
+        BuildScore();
         if (index == 9)
         {
             return;
@@ -265,9 +266,8 @@ public class GameUI : MonoBehaviour {
 			redDots[index].hidden = false;
             return;
         }
-        // Both blocks can run in one call: at index 4 the first adds two dots to 6, then the
-        // second's check sees 6 and adds three more to 9.
-        if (index <= 7)
+        // At most one block runs: index 7 gets two dots to full, index 6 or lower three.
+        if (index == 7)
         {
             
             index += 1;

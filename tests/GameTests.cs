@@ -81,11 +81,12 @@ public class GameTests
         ui.LosePoints(5);
         Assert.Equal(5, RedDots());
         ui.OnHeal();
-        Assert.Equal(10, RedDots());
-        Assert.Equal(30, Score());
-        ui.LosePoints(4);
-        ui.OnHeal();
         Assert.Equal(8, RedDots());
+        Assert.Equal(30, Score());
+        Assert.True(Play.Shows("score-3.png"));
+        ui.LosePoints(2);
+        ui.OnHeal();
+        Assert.Equal(9, RedDots());
         ui.OnHeal();
         Assert.Equal(10, RedDots());
 
