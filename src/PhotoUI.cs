@@ -54,6 +54,7 @@ public class PhotoUI : MonoBehaviour
     private Vector3 callToActionShow = Vector3.zero;
     private Vector3 callToActionHide;
     private bool callToActionIsShowing;
+    private bool callToActionDismissed;
 
     private UIHorizontalLayout shareButtonsLayout;
     public bool shareMenuIsUp = false;
@@ -209,6 +210,7 @@ public class PhotoUI : MonoBehaviour
         // Call To Action
         btnCallToAction.onTouchUpInside += delegate(UIButton sender)
         {
+            callToActionDismissed = true;
             ShowCallToAction(false);
         };
         
@@ -228,9 +230,11 @@ public class PhotoUI : MonoBehaviour
         if (sceneController)
         {
             // Refresh and call to action stay hidden while either the slide menu or the share menu
-            // is open, re-evaluated every frame.
+            // is open, re-evaluated every frame; a tapped call to action stays away until the scene
+            // controller stops asking for it.
             refreshButton.hidden = !sceneController.CanRefreshScene() || slideMenuIsUp || shareMenuIsUp;
-            ShowCallToAction(sceneController.ShouldShowCallToAction() && !slideMenuIsUp && !shareMenuIsUp);
+            callToActionDismissed &= sceneController.ShouldShowCallToAction();
+            ShowCallToAction(sceneController.ShouldShowCallToAction() && !callToActionDismissed && !slideMenuIsUp && !shareMenuIsUp);
             
             // Camera button may hide because of certain cases
             canTakePhotos = sceneController.CanTakePhotos();
@@ -271,6 +275,11 @@ public class PhotoUI : MonoBehaviour
 
     void SetUpPopUps()
     {
+        // Releases the popups of an earlier set-up, so a rebuild replaces them
+        if (popUpLayouts != null)
+            foreach (UIAbsoluteLayout old in popUpLayouts)
+                old.removeAllChild(true);
+
         // Has to match UIToggle Buttons list in terms of index, with the intro last
         popUpLayouts = new UIAbsoluteLayout[2];
 
@@ -480,7 +489,7 @@ public class PhotoUI : MonoBehaviour
                     yield return StartCoroutine(SceneLoader.Instance.streamScene("MeetSpidey_Flyer"));
                     photoExperience = "Flyer";
                     flurry.EnableTracker(photoExperience);
-                    // Rebuilds all popup layouts after the new scene has streamed in, creating new
+                    // Rebuilds all popup layouts after the new scene has streamed in, replacing the
                     // layouts, sprites and confirm buttons each time an experience is confirmed.
                     SetUpPopUps();
                 }

@@ -240,6 +240,12 @@ public abstract class UIAbstractContainer : UIObject
         foreach (UISprite s in sprites) { children.Add(s); Adopt(s); }
         Arrange();
     }
+    /// <summary>Takes every child out; with removeFromManager their sprites leave their toolkits.</summary>
+    public void removeAllChild(bool removeFromManager)
+    {
+        if (removeFromManager) foreach (UISprite s in children.OfType<UISprite>()) s.manager = null;
+        children.Clear();
+    }
     protected virtual void Adopt(UIObject child) { child.parentUIObject = this; }
     protected virtual void Arrange() { }
     public override float width => children.Count == 0 ? 0 : children.Max(c => c.position.x + c.width);
