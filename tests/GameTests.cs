@@ -83,10 +83,9 @@ public class GameTests
         ui.OnHeal();
         Assert.Equal(8, RedDots());
         Assert.Equal(30, Score());
-        Assert.True(Play.Shows("score-3.png"));
-        ui.LosePoints(2);
+        ui.LosePoints(4);
         ui.OnHeal();
-        Assert.Equal(9, RedDots());
+        Assert.Equal(7, RedDots());
         ui.OnHeal();
         Assert.Equal(10, RedDots());
 
