@@ -102,9 +102,7 @@ public class GameManager : MonoBehaviour {
 		if(!timersCanRun)
 			return;
 			
-		var aTime = Time.time - startTime;
-		
-        aTime = Time.time - tauntCounter;
+		var aTime = Time.time - tauntCounter;
 		// Every 60 seconds after entrance the villain taunts; each taunt ends by raising object
 		// speed.
 		if(aTime > timeBeforeLizardDoesTaunt)

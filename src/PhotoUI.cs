@@ -354,7 +354,7 @@ public class PhotoUI : MonoBehaviour
         upDownButton.scale = new Vector3(SceneLoader.GUIScaleFactor, SceneLoader.GUIScaleFactor, SceneLoader.GUIScaleFactor);
         
         // Starts the tab at its hidden position, the same value as upDownBtnHide set further down.
-        upDownButton.position = new Vector2((float)(Screen.width * 0.01), (float)(-Screen.height + upDownButton.height));
+        upDownButton.position = new Vector2((float)(Screen.width * 0.01), -Screen.height + upDownButton.height);
 
         // Background
         bottomMenuControl = uiBackground.addSprite("gameplay-banner-background.png");
@@ -373,11 +373,11 @@ public class PhotoUI : MonoBehaviour
             button.scale = new Vector3(SceneLoader.GUIScaleFactor, SceneLoader.GUIScaleFactor, SceneLoader.GUIScaleFactor);
         }
 
-        layoutHide = new Vector2((float)0, (float)(-Screen.height));
-        layoutShow = new Vector2((float)0, (float)(-Screen.height + bottomMenuControl.height));
+        layoutHide = new Vector2(0, -Screen.height);
+        layoutShow = new Vector2(0, -Screen.height + bottomMenuControl.height);
 
-        upDownBtnHide = new Vector2((float)(Screen.width * 0.01), (float)(-Screen.height + upDownButton.height));
-        upDownBtnShow = new Vector2((float)(Screen.width * 0.01), (float)(-Screen.height + bottomMenuControl.height + upDownButton.height));
+        upDownBtnHide = new Vector2((float)(Screen.width * 0.01), -Screen.height + upDownButton.height);
+        upDownBtnShow = new Vector2((float)(Screen.width * 0.01), -Screen.height + bottomMenuControl.height + upDownButton.height);
 
         // Slider for moving between experiences
         MyScrollableHorizontalLayout layout = new MyScrollableHorizontalLayout();
@@ -405,11 +405,11 @@ public class PhotoUI : MonoBehaviour
             ShowSlideUpMenu(!selected);
         };
         
-        leftArrowBtnHide = new Vector3((float)0, (float)(-Screen.height), -7);
-        leftArrowBtnShow = new Vector3(leftArrowButton.position.x, (float)(leftArrowButton.position.y), -7);
+        leftArrowBtnHide = new Vector3(0, -Screen.height, -7);
+        leftArrowBtnShow = new Vector3(leftArrowButton.position.x, leftArrowButton.position.y, -7);
         
-        rightArrowBtnHide = new Vector3(rightArrowButton.position.x, (float)(-Screen.height), -7);
-        rightArrowBtnShow = new Vector3(rightArrowButton.position.x, (float)(rightArrowButton.position.y), -7);
+        rightArrowBtnHide = new Vector3(rightArrowButton.position.x, -Screen.height, -7);
+        rightArrowBtnShow = new Vector3(rightArrowButton.position.x, rightArrowButton.position.y, -7);
         
         foreach (UIToggleButton button in toggleButtons)
         {
@@ -465,8 +465,7 @@ public class PhotoUI : MonoBehaviour
             sceneController = null;
             if (null == sceneParent)
             {
-                GameObject gObj = GameObject.Find("SceneParent");
-                sceneParent = gObj;
+                sceneParent = GameObject.Find("SceneParent");
             }
             Destroy(sceneParent);
         }

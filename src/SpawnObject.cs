@@ -92,11 +92,10 @@ public class SpawnObject : MonoBehaviour {
 
 	void spawnObject()
 	{
-		Vector3 tempVector = transform.position;
         float x = Random.Range(-500f, 500f);
         // Objects may spawn up to 300 high, while medkits spawn only up to 200.
         float y = Random.Range(0f, 300f);
-        tempVector = new Vector3(x, y, transform.position.z);
+        Vector3 tempVector = new Vector3(x, y, transform.position.z);
 		randomObject(tempVector);
 	}
 

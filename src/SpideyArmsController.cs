@@ -186,10 +186,8 @@ public class SpideyArmsController : MonoBehaviour {
 
         if (Input.GetButtonDown("Fire1"))
         {
-            Ray ray;
-            ray = new Ray();
             RaycastHit hit = new RaycastHit();
-            ray = transform.GetComponent<Camera>().camera.ScreenPointToRay(Input.mousePosition);
+            Ray ray = camera.ScreenPointToRay(Input.mousePosition);
 
             // 3500 is the raycast's maximum distance; a tap that hits nothing on layer 14 neither
             // fires nor switches the arm.
@@ -217,10 +215,8 @@ public class SpideyArmsController : MonoBehaviour {
     {
         if (Input.GetButtonDown("Fire1"))
         {
-            Ray ray;
-            ray = new Ray(); 
             RaycastHit hit = new RaycastHit();
-            ray = transform.GetComponent<Camera>().camera.ScreenPointToRay(Input.mousePosition);
+            Ray ray = camera.ScreenPointToRay(Input.mousePosition);
 
             if (Physics.Raycast(ray, out hit, 3500, layer))
             {
@@ -273,7 +269,7 @@ public class SpideyArmsController : MonoBehaviour {
         if (useAlternateSource)
             tempSource = altAudioSource;
         else
-            tempSource = ((AudioSource)gameObject.transform.GetComponent(typeof(AudioSource)));
+            tempSource = gameObject.GetComponent<AudioSource>();
 
         Debug.Log("Using " + tempSource + " to play: " + clip);
         tempSource.clip = clip;

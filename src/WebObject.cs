@@ -34,7 +34,7 @@ public class WebObject : MonoBehaviour {
         SpideyCam = GameObject.Find("SpideyCam");
         GameObject target = GameObject.Find("SpideyArms");
 
-        aSource = ((AudioSource)gameObject.transform.GetComponent(typeof(AudioSource)));
+        aSource = gameObject.GetComponent<AudioSource>();
         
         gameObject.layer = 13;
         isZombie = false;

@@ -34,7 +34,7 @@ public class WebShooter : MonoBehaviour {
 				if(theArm["projectile"].normalizedTime > fireInTheHole)
 				{
 					alreadyFired = true;
-					GameObject WebSling = ((GameObject)Instantiate(WebModel, webshooterPosition.position, parent.transform.rotation));
+					Instantiate(WebModel, webshooterPosition.position, parent.transform.rotation);
 				}
 			}
 		}
