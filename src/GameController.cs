@@ -110,7 +110,7 @@ public class GameController : MonoBehaviour {
 	/// <summary>
 	/// With only the left arm, side starts true; every other combination starts on the right arm.
 	/// </summary>
-	public void InititateArms(bool leftArm, bool rightArm) {
+	public void InitiateArms(bool leftArm, bool rightArm) {
 		this.hasLeftArm = leftArm;
 		this.hasRightArm = rightArm;
 		if(leftArm && !rightArm)

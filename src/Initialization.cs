@@ -11,7 +11,7 @@ public class Initialization : MonoBehaviour
     {
         // Persists across scenes, so this handler answers every Etcetera alert, including the
         // plain OK error alerts.
-        EtceteraAndroidManager.alertButtonClickedEvent += obj => TryInitialDownload(obj);
+        EtceteraAndroidManager.alertButtonClickedEvent += button => TryInitialDownload(button);
             
         DontDestroyOnLoad(gameObject);
     }
@@ -24,11 +24,11 @@ public class Initialization : MonoBehaviour
         yield return null;
     }
 
-    private void TryInitialDownload(string obj)
+    private void TryInitialDownload(string button)
     {
         // Must match the button label passed to showAlert in RetryDownload; any other button, and
         // a failed offline attempt, still sets clickedThru so RetryDownload stops waiting.
-        if (obj == "All Now")
+        if (button == "All Now")
         {
             if (Application.internetReachability == NetworkReachability.NotReachable)
             {
@@ -43,13 +43,13 @@ public class Initialization : MonoBehaviour
                 beginDownload = true;
                 SceneLoader.Instance.isInitialDownload = true;
                 SceneLoader.Instance.UpdateSplashImage();
-                Debug.Log(obj+" button pressed");
+                Debug.Log(button+" button pressed");
             }
   
         }
         else
         {
-            Debug.Log(obj + " button pressed");
+            Debug.Log(button + " button pressed");
         }
         clickedThru = true;
     }

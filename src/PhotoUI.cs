@@ -294,16 +294,16 @@ public class PhotoUI : MonoBehaviour
 
     void SetUpPopUp(UIAbsoluteLayout lyt, UIToolkit toolkit, string imageName)
     {
-        UIButton bG = UIButton.create(uiBackground, "popup-photo-low.png", "popup-photo-low.png");
-        bG.scale = new Vector3(2 * SceneLoader.GUIScaleFactor, 2 * SceneLoader.GUIScaleFactor, 2 * SceneLoader.GUIScaleFactor);
-        bG.disabled = true;
+        UIButton bg = UIButton.create(uiBackground, "popup-photo-low.png", "popup-photo-low.png");
+        bg.scale = new Vector3(2 * SceneLoader.GUIScaleFactor, 2 * SceneLoader.GUIScaleFactor, 2 * SceneLoader.GUIScaleFactor);
+        bg.disabled = true;
 
         UISprite img = toolkit.addSprite(imageName);
-        img.parentUIObject = bG;
+        img.parentUIObject = bg;
         img.scale = new Vector3(SceneLoader.GUIScaleFactor, SceneLoader.GUIScaleFactor, SceneLoader.GUIScaleFactor);
         img.positionCenter();
 
-        lyt.addChild(bG);
+        lyt.addChild(bg);
         lyt.addChild(img);
 
         // Skip if intro has no confirm buttons
@@ -341,7 +341,7 @@ public class PhotoUI : MonoBehaviour
 
         // Centres the popup horizontally: x is half the leftover width as a fraction of the
         // screen, so a background 600 wide on a 1000-wide screen gives 0.5 * (1 - 0.6) = 0.2.
-        lyt.positionFromTopLeft(0.1f, 0.5f*(1f - bG.width / Screen.width));
+        lyt.positionFromTopLeft(0.1f, 0.5f*(1f - bg.width / Screen.width));
         lyt.hidden = true;
     }
 

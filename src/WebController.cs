@@ -6,11 +6,11 @@ public class WebController : MonoBehaviour {
 	private Animation webAnim;
 	private float speed = 2500;
 	private float elapsedTime;
-    private bool shouldDieInARainOfFire;
+    private bool hasHit;
 	
 	void Start () 
 	{
-        shouldDieInARainOfFire = false;
+        hasHit = false;
 		webAnim.Play("close");
 		elapsedTime = Time.time;
 	}
@@ -21,7 +21,7 @@ public class WebController : MonoBehaviour {
 		transform.Translate ( 0, 0, moveDistance, Space.Self);
 
         // Once a web has hit, it is destroyed after its open clip ends.
-        if (shouldDieInARainOfFire && !webAnim.IsPlaying("open"))
+        if (hasHit && !webAnim.IsPlaying("open"))
             Destroy(this.gameObject);
 
 		// Independently of hits, every web is destroyed 0.2 s after Start, which at 2500 units per
@@ -41,13 +41,13 @@ public class WebController : MonoBehaviour {
 			// GetComponent returns null and the call throws.
 			other.gameObject.GetComponent<WebObject>().Zombify();
 			webAnim.Play("open");
-            shouldDieInARainOfFire = true;
+            hasHit = true;
 		}
         else if (other.tag == "SlingObject")
         {
             other.gameObject.GetComponent<MediKit>().Zombify();
             webAnim.Play("open");
-            shouldDieInARainOfFire = true;
+            hasHit = true;
         }
 	}
 }

@@ -5,7 +5,7 @@ public class WebObject : MonoBehaviour {
 
 	private bool isZombie = false;
 	private int scoreValue;
-    private int damagValue;
+    private int damageValue;
 
     private GameObject SpideyCam;
 
@@ -46,30 +46,30 @@ public class WebObject : MonoBehaviour {
 		{
 		    case 'M':
 				aSource.clip = MicroSound;
-                damagValue = 1;
+                damageValue = 1;
                 scoreValue = 10;
 		        break;
 			    
 		    case 'C':
 				aSource.clip = ChairSound;
-                damagValue = 1;
+                damageValue = 1;
                 scoreValue = 10;
 		        break;
 		    case 'V':
 		        aSource.clip = VialySound;
         		// The vial costs 2 health and gives 30 points; every other object costs 1 and
         		// gives 10.
-        		damagValue = 2;
+        		damageValue = 2;
                 scoreValue = 30;
 		        break;
             case 'T':
                 aSource.clip = TestySound;
-                damagValue = 1;
+                damageValue = 1;
                 scoreValue = 10;
                 break;
             case 'F':
                 aSource.clip = FlaskSound;
-                damagValue = 1;
+                damageValue = 1;
                 scoreValue = 10;
                 break;
 		    default:
@@ -108,7 +108,7 @@ public class WebObject : MonoBehaviour {
 		// is skipped so it cannot both score and hurt.
 		if (other.gameObject.layer == 12 && !isZombie) 
 		{
-            SpideyCam.GetComponent<GameUI>().LosePoints(damagValue);
+            SpideyCam.GetComponent<GameUI>().LosePoints(damageValue);
             SpideyCam.GetComponent<SpideyArmsController>().PlaySpideyInjured();
             Destroy(this.gameObject);
 		}

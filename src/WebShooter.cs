@@ -9,14 +9,14 @@ public class WebShooter : MonoBehaviour {
 	[SerializeField]
 	private Animation theArm;
     public Transform webshooterPosition;
-    private float fireInTheHole;
+    private float fireAtNormalizedTime;
     private bool alreadyFired;
 
 	// Use this for initialization
 	void Start () 
 	{
         // A web is spawned once the projectile clip is past half its length.
-        fireInTheHole = .5f;
+        fireAtNormalizedTime = .5f;
         alreadyFired = false;
 	}
 	
@@ -31,7 +31,7 @@ public class WebShooter : MonoBehaviour {
 			// arm is tapped again mid-clip.
 			if (!alreadyFired)
 			{
-				if(theArm["projectile"].normalizedTime > fireInTheHole)
+				if(theArm["projectile"].normalizedTime > fireAtNormalizedTime)
 				{
 					alreadyFired = true;
 					Instantiate(WebModel, webshooterPosition.position, parent.transform.rotation);

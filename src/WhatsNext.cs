@@ -26,15 +26,15 @@ public class WhatsNext : MonoBehaviour {
 		topBarMainText.scale = new Vector3(SceneLoader.GUIScaleFactor, SceneLoader.GUIScaleFactor, SceneLoader.GUIScaleFactor);
 		topBarMainText.positionFromTop(.009f, 0);
 		
-		UIButton x = UIButton.create(topbar, "icon-home.png","icon-home.png");
-		x.parentUIObject = banner;
-		x.scale = new Vector3(SceneLoader.GUIScaleFactor, SceneLoader.GUIScaleFactor, SceneLoader.GUIScaleFactor);
-		x.positionFromTopLeft(0.15f,0.025f);
+		UIButton homeButton = UIButton.create(topbar, "icon-home.png","icon-home.png");
+		homeButton.parentUIObject = banner;
+		homeButton.scale = new Vector3(SceneLoader.GUIScaleFactor, SceneLoader.GUIScaleFactor, SceneLoader.GUIScaleFactor);
+		homeButton.positionFromTopLeft(0.15f,0.025f);
 		
-		x.normalTouchOffsets = new UIEdgeOffsets(30);
+		homeButton.normalTouchOffsets = new UIEdgeOffsets(30);
 		// Both states get the larger hit area, so the button stays easy to hit while highlighted.
-		x.highlightedTouchOffsets = new UIEdgeOffsets(30);
-		x.onTouchDown += delegate(UIButton obj) {
+		homeButton.highlightedTouchOffsets = new UIEdgeOffsets(30);
+		homeButton.onTouchDown += delegate(UIButton obj) {
 			SceneLoader.loadScene ("Menu");
 		};
 		
