@@ -64,7 +64,7 @@ public class GameUI : MonoBehaviour {
 		scoreList[0].setSpriteImage("score-0.png");
 		//set up names array
 		scoreFontNames = new string[10];
-		for(int k=0;k<10;k++)
+		for(int k=0;k<scoreFontNames.Length;k++)
 		{
 			scoreFontNames[k] = "score-"+k+".png";
 		}
@@ -103,7 +103,7 @@ public class GameUI : MonoBehaviour {
 		healthbox.positionFromRight(0.01f,0.2f);
 		
 		blackDots = new UISprite[10];
-		for(int k=0;k<10;k++)
+		for(int k=0;k<blackDots.Length;k++)
 		{
 			blackDots[k] = uiTopBar.addSprite("menu-healthdot-black.png",0,0);
 			blackDots[k].parentUIObject = healthbox;
@@ -113,7 +113,7 @@ public class GameUI : MonoBehaviour {
 			blackDots[k].positionFromTop(0.295f+(k*0.07f),0.05f);
 		}
 		redDots = new UISprite[10];
-		for(int k=0;k<10;k++)
+		for(int k=0;k<redDots.Length;k++)
 		{
 			redDots[k] = uiTopBar.addSprite("menu-healthdot-red.png",0,0);
 			redDots[k].parentUIObject = healthbox;
