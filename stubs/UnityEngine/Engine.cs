@@ -147,8 +147,9 @@ namespace UnityEngine
         }
 
         // ---- the frame ----
-        /// <summary>One frame: input (set before), Start, Update, coroutines, physics, animation and
-        /// audio time, OnGUI, end-of-frame coroutines, destroys, then a pending level load.</summary>
+        /// <summary>One frame: input (set before), Start, Update, coroutines, Start of what they made,
+        /// physics, animation and audio time, OnGUI, end-of-frame coroutines, destroys, then a pending
+        /// level load.</summary>
         public static void Frame()
         {
             Time.Advance();
@@ -157,6 +158,8 @@ namespace UnityEngine
             foreach (Component c in Live())
                 if (c is MonoBehaviour mb && mb.enabled && mb.started && !mb.destroyed) Send(mb, "Update");
             RunCoroutines(false);
+            foreach (Component c in Live())
+                if (c is MonoBehaviour mb && mb.enabled && !mb.started) { mb.started = true; Send(mb, "Start"); }
             Physics.Step();
             foreach (Component c in Live())
             {
