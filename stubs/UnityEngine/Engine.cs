@@ -153,13 +153,11 @@ namespace UnityEngine
         public static void Frame()
         {
             Time.Advance();
-            foreach (Component c in Live())
-                if (c is MonoBehaviour mb && mb.enabled && !mb.started) { mb.started = true; Send(mb, "Start"); }
+            StartPending();
             foreach (Component c in Live())
                 if (c is MonoBehaviour mb && mb.enabled && mb.started && !mb.destroyed) Send(mb, "Update");
             RunCoroutines(false);
-            foreach (Component c in Live())
-                if (c is MonoBehaviour mb && mb.enabled && !mb.started) { mb.started = true; Send(mb, "Start"); }
+            StartPending();
             Physics.Step();
             foreach (Component c in Live())
             {
@@ -177,6 +175,13 @@ namespace UnityEngine
                 string level = pendingLevel; pendingLevel = null;
                 LoadNow(level, pendingAdditive);
             }
+        }
+
+        /// <summary>Start for every enabled script that has not had it yet.</summary>
+        static void StartPending()
+        {
+            foreach (Component c in Live())
+                if (c is MonoBehaviour mb && mb.enabled && !mb.started) { mb.started = true; Send(mb, "Start"); }
         }
 
         internal static void RequestLoad(string level, bool additive)
