@@ -233,8 +233,9 @@ public class PhotoUI : MonoBehaviour
             // is open, re-evaluated every frame; a tapped call to action stays away until the scene
             // controller stops asking for it.
             refreshButton.hidden = !sceneController.CanRefreshScene() || slideMenuIsUp || shareMenuIsUp;
-            callToActionDismissed &= sceneController.ShouldShowCallToAction();
-            ShowCallToAction(sceneController.ShouldShowCallToAction() && !callToActionDismissed && !slideMenuIsUp && !shareMenuIsUp);
+            bool callToActionAsked = sceneController.ShouldShowCallToAction();
+            callToActionDismissed &= callToActionAsked;
+            ShowCallToAction(callToActionAsked && !callToActionDismissed && !slideMenuIsUp && !shareMenuIsUp);
             
             // Camera button may hide because of certain cases
             canTakePhotos = sceneController.CanTakePhotos();
